@@ -20,6 +20,7 @@ namespace Report.Data
                 new StringEntry(){Value="Dictionary",Name=global::Report.Data.Language.Get("Lang.Enum.InputType.Dictionary") },
                 new StringEntry(){Value="Enum",Name=global::Report.Data.Language.Get("Lang.Enum.InputType.Enum") },
                 new StringEntry(){Value="In",Name=global::Report.Data.Language.Get("Lang.Enum.InputType.In") },
+                new StringEntry(){Value="MultipleChoice",Name=global::Report.Data.Language.Get("Lang.Enum.InputType.MultipleChoice") },
                 new StringEntry(){Value="Number",Name=global::Report.Data.Language.Get("Lang.Enum.InputType.Number") },
                 new StringEntry(){Value="Text",Name=global::Report.Data.Language.Get("Lang.Enum.InputType.Text") }
             };

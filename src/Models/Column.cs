@@ -6,7 +6,7 @@ namespace Report.Models
     /// 列
     /// </summary>
     [Serializable]
-    public class Column : Common.Selectable, IComparable
+    public class Column : Common.Models.Selectable, IComparable
     {
         private string _path;
         public string Path

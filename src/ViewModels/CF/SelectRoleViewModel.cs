@@ -1,5 +1,4 @@
 using Common.Models;
-using Common.ViewModel;
 using Microsoft.Practices.Prism.Commands;
 using Report.Data;
 using System.Collections.Generic;
@@ -86,7 +85,7 @@ namespace Report.ViewModels.CF
 
             // Loads the roles when the model is built, so each dialog opening reads the role list
             // again.
-            this.DataTable = new Report.Data.Role().ProvideValue();
+            this.DataTable = new global::Report.Data.Role().ProvideValue();
         }
 
         #endregion

@@ -1,6 +1,5 @@
 using Common;
 using Common.Utils;
-using Common.ViewModel;
 using DataAccess;
 using Microsoft.Practices.Prism.Commands;
 using Newtonsoft.Json;

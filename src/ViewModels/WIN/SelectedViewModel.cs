@@ -1,8 +1,5 @@
 using Common.Models;
-using Common.ViewModel;
-using Common.Windows;
 using Microsoft.Practices.Prism.Commands;
-using Report.Controls;
 using Report.Data;
 using Report.Models;
 using Report.ViewModels.CF;
@@ -108,7 +105,7 @@ namespace Report.ViewModels.WIN
                 //判断输入的是否是汉字
                 char[] words = KeyWords.ToCharArray();
                 // The whole keyword is tested once per character, so a row that matches can be
-                // added several times. For example, "ab" adds each matching row twice.
+                // added several times; the distinct copy below keeps it once.
                 for (int i = 0; i < words.Length; i++)
                 {
                     // This treats a character in the CJK range 0x4E00..0x9FBB as a Chinese
@@ -137,10 +134,9 @@ namespace Report.ViewModels.WIN
 
                 if (dt.Rows.Count > 0)
                 {
-                    // Keeps only the distinct NAME column, which removes repeats from the loop but
-                    // drops VALUE and IsSelected. If nothing matches, the previous view stays as
-                    // it is.
-                    DataTable = dt.DefaultView.ToTable(true, "NAME");
+                    // The distinct copy keeps every column and removes repeats from the loop. If
+                    // nothing matches, the previous view stays as it is.
+                    DataTable = dt.DefaultView.ToTable(true);
                 }
                 //更新lisbox的查询结果
             };

@@ -1,0 +1,38 @@
+using Common.Models;
+using System.Collections.ObjectModel;
+
+namespace Report.ViewModels
+{
+    /// <summary>
+    /// 报表树节点. Tag1 carries the report's SQL.
+    /// </summary>
+    public class Node : Selectable
+    {
+        private bool _isExpanded;
+
+        public int? Id { get; set; }
+
+        public int? ParentId { get; set; }
+
+        public string Name { get; set; }
+
+        public Node Parent { get; set; }
+
+        public ObservableCollection<Node> Children { get; set; }
+
+        public object Tag1 { get; set; }
+
+        public bool IsExpanded
+        {
+            get
+            {
+                return this._isExpanded;
+            }
+            set
+            {
+                this._isExpanded = value;
+                this.RaisePropertyChanged("IsExpanded");
+            }
+        }
+    }
+}

@@ -1,0 +1,24 @@
+using Report.ViewModels;
+using System.Windows;
+using System.Windows.Controls;
+
+namespace Report.Views
+{
+    public partial class ReportDictionaryView : UserControl
+    {
+        public ReportDictionaryView()
+        {
+            this.InitializeComponent();
+        }
+
+        private void View_Loaded(object sender, RoutedEventArgs e)
+        {
+            (this.DataContext as ReportDictionaryViewModel).QueryCommand.Execute();
+        }
+
+        private void Data_SelectionChanged(object sender, SelectionChangedEventArgs e)
+        {
+            (this.DataContext as ReportDictionaryViewModel).SelectedCommand.Execute();
+        }
+    }
+}
