@@ -4,7 +4,7 @@ using System.Collections.ObjectModel;
 namespace Report.ViewModels
 {
     /// <summary>
-    /// 报表树节点. Tag1 carries the report's SQL.
+    /// A report in the tree; Tag1 carries its SQL.
     /// </summary>
     public class Node : Selectable
     {
