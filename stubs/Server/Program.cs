@@ -32,8 +32,7 @@ Map("/report/update", (connection, body) => SaveReport(connection, body, true));
 Map("/report/delete", (connection, body) =>
 {
     object? id = Field(body, "id");
-    Command(connection, "delete from t_report_variable where report_id = ?", id).ExecuteNonQuery();
-    Command(connection, "delete from t_report_role where report_id = ?", id).ExecuteNonQuery();
+    DeleteVariablesAndRoles(connection, id);
     return Changed(Command(connection, "delete from t_report where id = ?", id), "report", id);
 });
 Map("/report/dictionary/add", (connection, body) =>
@@ -104,8 +103,7 @@ static object? SaveReport(SqliteConnection connection, JsonElement body, bool up
     if (update)
     {
         Changed(Command(connection, "update t_report set parent_id = ?, name = ?, report_sql = ?, memo = ? where id = ?", [.. report, id]), "report", id);
-        Command(connection, "delete from t_report_variable where report_id = ?", id).ExecuteNonQuery();
-        Command(connection, "delete from t_report_role where report_id = ?", id).ExecuteNonQuery();
+        DeleteVariablesAndRoles(connection, id);
     }
     else
     {
@@ -123,6 +121,12 @@ static object? SaveReport(SqliteConnection connection, JsonElement body, bool up
         Command(connection, "insert into t_report_role (report_id, role_id) values (?, ?)", id, roleId).ExecuteNonQuery();
     }
     return id;
+}
+
+static void DeleteVariablesAndRoles(SqliteConnection connection, object? id)
+{
+    Command(connection, "delete from t_report_variable where report_id = ?", id).ExecuteNonQuery();
+    Command(connection, "delete from t_report_role where report_id = ?", id).ExecuteNonQuery();
 }
 
 // Runs an update or delete, which fails when no row had that id.
