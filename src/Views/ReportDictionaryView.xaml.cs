@@ -1,5 +1,4 @@
 using Report.ViewModels;
-using System.Windows;
 using System.Windows.Controls;
 
 namespace Report.Views
@@ -9,10 +8,6 @@ namespace Report.Views
         public ReportDictionaryView()
         {
             this.InitializeComponent();
-        }
-
-        private void View_Loaded(object sender, RoutedEventArgs e)
-        {
             (this.DataContext as ReportDictionaryViewModel).QueryCommand.Execute();
         }
 

@@ -9,10 +9,6 @@ namespace Report.Views
         public ReportManagementView()
         {
             this.InitializeComponent();
-        }
-
-        private void View_Loaded(object sender, RoutedEventArgs e)
-        {
             (this.DataContext as ReportManagementViewModel).QueryCommand.Execute();
         }
 
