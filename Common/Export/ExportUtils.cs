@@ -37,10 +37,10 @@ namespace Common.Export
         }
 
         /// <summary>
-        /// Asks where to save, with name as the suggested file name, and writes every column of
-        /// the table as CSV: a header row, then a row per data row.
+        /// Asks where to save, with name as the suggested file name, and writes the given columns
+        /// as CSV: a header row, then a row per data row.
         /// </summary>
-        public static void ToCSV(DataTable dt, string name)
+        public static void ToCSV(DataTable dt, List<ExcelGridTextColumn> cols, string name)
         {
             string path = AskPath(name, "CSV (*.csv)|*.csv", ".csv");
             if (path == null)
@@ -48,10 +48,10 @@ namespace Common.Export
                 return;
             }
             StringBuilder csv = new StringBuilder();
-            csv.AppendLine(string.Join(",", dt.Columns.Cast<DataColumn>().Select(c => CsvField(c.ColumnName))));
+            csv.AppendLine(string.Join(",", cols.Select(c => CsvField(c.Header))));
             foreach (DataRow row in dt.Rows)
             {
-                csv.AppendLine(string.Join(",", row.ItemArray.Select(v => CsvField(v.ToString()))));
+                csv.AppendLine(string.Join(",", cols.Select(c => CsvField(row[c.Path].ToString()))));
             }
             File.WriteAllText(path, csv.ToString(), Encoding.UTF8);
         }

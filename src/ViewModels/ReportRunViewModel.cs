@@ -407,7 +407,7 @@ namespace Report.ViewModels
                     {
                         cols.Add(new ExcelGridTextColumn(ReportResult.Columns[i].ToString(), ReportResult.Columns[i].ToString()));
                     }
-                    ExportUtils.ToCSV(ReportResult, SelectedItem.Name);
+                    ExportUtils.ToCSV(ReportResult, cols, SelectedItem.Name);
                 }
                 else
                 {
