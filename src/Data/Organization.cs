@@ -32,9 +32,9 @@ namespace Report.Data
                     Contact = Converter.Convert<string>(dt.Rows[i]["CONTACT"]),
                     Phone = Converter.Convert<string>(dt.Rows[i]["PHONE"]),
                     CreateUser = Converter.Convert<string>(dt.Rows[i]["CREATE_USER"]),
-                    CreateDate = Converter.Convert<DateTime>(dt.Rows[i]["CREATE_DATE"]),
+                    CreateDate = Converter.Convert<DateTime?>(dt.Rows[i]["CREATE_DATE"]),
                     ModifyUser = Converter.Convert<string>(dt.Rows[i]["MODIFY_USER"]),
-                    ModifyDate = Converter.Convert<DateTime>(dt.Rows[i]["MODIFY_DATE"]),
+                    ModifyDate = Converter.Convert<DateTime?>(dt.Rows[i]["MODIFY_DATE"]),
                     Status = Converter.Convert<short>(dt.Rows[i]["STATUS"]),
                     Memo = Converter.Convert<string>(dt.Rows[i]["MEMO"])
                 };

@@ -196,6 +196,11 @@ namespace Report.Models
             }
         }
 
+        /// <summary>
+        /// Comma-joined codes picked for a MultipleChoice variable; DictionaryValue shows their names.
+        /// </summary>
+        public string ExpressCode { get; set; }
+
         public string EnumValue
         {
             get

@@ -443,13 +443,13 @@ namespace Report.ViewModels
                 if (Id != null)
                 {
                     var filter = string.Format("REPORT_ID = '{0}'", Id);
-                    DataRow[] vars = ReportVariableDataTable.Select(filter);
+                    DataRow[] vars = ReportVariableDataTable.Select(filter, "DISPLAY_INDEX ASC");
                     foreach (var v in vars)
                     {
                         var row = Variables.NewRow();
                         row["REPORT_ID"] = Converter.Convert<int?>(v["REPORT_ID"]);
                         // The stored display_index is not copied. Rows get fresh increasing
-                        // numbers in the order Select returns them.
+                        // numbers in the stored order, which Select sorts by.
                         row["DISPLAY_INDEX"] = Counter++;
                         row["NAME"] = Converter.Convert<string>(v["NAME"]);
                         row["VARIABLE"] = Converter.Convert<string>(v["VARIABLE"]);

@@ -237,9 +237,9 @@ namespace Report.ViewModels
 
                         String aa = "";
 
-                        if (!String.IsNullOrEmpty(ExpressCode))
+                        if (!String.IsNullOrEmpty(item.ExpressCode))
                         {
-                            string[] arr = ExpressCode.Split(',');
+                            string[] arr = item.ExpressCode.Split(',');
 
                             foreach (var kv in arr)
                             {
@@ -483,6 +483,10 @@ namespace Report.ViewModels
                 {
                     Dictionary<string, string> dictionaries = new Dictionary<string, string>();
                     var dict = DataRequest.Query(inputDictionarySQL, DataColumnUtils.IsSelectedDefaultFalse, true);
+                    foreach (DataRow dic in dict.Rows)
+                    {
+                        dictionaries[Converter.Convert<string>(dic["VALUE"])] = Converter.Convert<string>(dic["NAME"]);
+                    }
                     var dro = dict.NewRow();
                     dro["NAME"] = Language.Get("Lang.None");
                     dict.Rows.InsertAt(dro, 0);
@@ -493,7 +497,8 @@ namespace Report.ViewModels
                         {
                             if (kv.Key != null && kv.Key.Equals(defaultValue) || (kv.Value != null && kv.Value.Equals(defaultValue)))
                             {
-                                var.DictionaryValue = kv.Key;
+                                var.DictionaryValue = kv.Value;
+                                var.ExpressCode = kv.Key;
                                 break;
                             }
                         }
@@ -577,7 +582,7 @@ namespace Report.ViewModels
                     (select.DataContext as ViewModels.WIN.SelectedViewModel).SaveData = item.InputDataTable;
                     if (select.ShowDialog() == true)
                     {
-                        ExpressCode = (select.DataContext as ViewModels.WIN.SelectedViewModel).ResultCode;
+                        item.ExpressCode = (select.DataContext as ViewModels.WIN.SelectedViewModel).ResultCode;
                         item.DictionaryValue = (select.DataContext as ViewModels.WIN.SelectedViewModel).ResultName;
                     }
                 }

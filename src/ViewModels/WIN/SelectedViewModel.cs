@@ -94,12 +94,11 @@ namespace Report.ViewModels.WIN
                 // Clone copies only the schema of the current view, so the filtered rows must
                 // share its columns.
                 DataTable dt = DataTable.Clone();
-                // KeyWords must be non-null here, because Trim is called before the whitespace
-                // check. A blank keyword restores the full set, but the loop below still runs over
-                // it.
-                if (string.IsNullOrWhiteSpace(KeyWords.Trim()))
+                // A blank or missing keyword restores the full set.
+                if (string.IsNullOrWhiteSpace(KeyWords))
                 {
                     DataTable = SaveData;
+                    return;
                 }
 
                 //判断输入的是否是汉字
@@ -140,8 +139,13 @@ namespace Report.ViewModels.WIN
                 }
                 //更新lisbox的查询结果
             };
-            worker.RunWorkerCompleted += delegate
+            worker.RunWorkerCompleted += delegate (object sender, System.ComponentModel.RunWorkerCompletedEventArgs e)
             {
+                // A filter that failed says so instead of leaving the old list as if it had run.
+                if (e.Error != null)
+                {
+                    MessageBox.Show(e.Error.Message);
+                }
             };
             worker.RunWorkerAsync();
         }
