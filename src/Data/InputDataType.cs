@@ -16,13 +16,13 @@ namespace Report.Data
         {
             StringEntry[] values = new StringEntry[]
             {
-                new StringEntry(){Value="Date",Name=global::Report.Data.Language.Get("Lang.Enum.InputType.Date") },
-                new StringEntry(){Value="Dictionary",Name=global::Report.Data.Language.Get("Lang.Enum.InputType.Dictionary") },
-                new StringEntry(){Value="Enum",Name=global::Report.Data.Language.Get("Lang.Enum.InputType.Enum") },
-                new StringEntry(){Value="In",Name=global::Report.Data.Language.Get("Lang.Enum.InputType.In") },
-                new StringEntry(){Value="MultipleChoice",Name=global::Report.Data.Language.Get("Lang.Enum.InputType.MultipleChoice") },
-                new StringEntry(){Value="Number",Name=global::Report.Data.Language.Get("Lang.Enum.InputType.Number") },
-                new StringEntry(){Value="Text",Name=global::Report.Data.Language.Get("Lang.Enum.InputType.Text") }
+                new StringEntry(){Value="Date",Name=Language.Get("Lang.Enum.InputType.Date") },
+                new StringEntry(){Value="Dictionary",Name=Language.Get("Lang.Enum.InputType.Dictionary") },
+                new StringEntry(){Value="Enum",Name=Language.Get("Lang.Enum.InputType.Enum") },
+                new StringEntry(){Value="In",Name=Language.Get("Lang.Enum.InputType.In") },
+                new StringEntry(){Value="MultipleChoice",Name=Language.Get("Lang.Enum.InputType.MultipleChoice") },
+                new StringEntry(){Value="Number",Name=Language.Get("Lang.Enum.InputType.Number") },
+                new StringEntry(){Value="Text",Name=Language.Get("Lang.Enum.InputType.Text") }
             };
             var types = values.ToList();
             if (base.Optional)

@@ -241,12 +241,12 @@ namespace Report.ViewModels
                         {
                             string[] arr = item.ExpressCode.Split(',');
 
-                            foreach (var kv in arr)
+                            foreach (var code in arr)
                             {
-                                temp += string.Format(",'{0}'", kv.ToString().Replace("'", "''"));
+                                temp += string.Format(",'{0}'", code.Replace("'", "''"));
                             }
 
-                            aa = temp.Substring(1) ?? "";
+                            aa = temp.Substring(1);
                         }
 
                         data = aa;
@@ -549,7 +549,7 @@ namespace Report.ViewModels
                 }
                 else
                 {
-                    throw new System.Exception("invalid input variable type");
+                    throw new Exception("invalid input variable type");
                 }
                 Variables.Add(var);
             }

@@ -85,7 +85,7 @@ namespace Report.ViewModels.CF
 
             // Loads the roles when the model is built, so each dialog opening reads the role list
             // again.
-            this.DataTable = new global::Report.Data.Role().ProvideValue();
+            this.DataTable = new Role().ProvideValue();
         }
 
         #endregion
