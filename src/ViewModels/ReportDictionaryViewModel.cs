@@ -223,10 +223,10 @@ namespace Report.ViewModels
 			{
 				return;
 			}
-			var data=Converter.Convert<int?>(this.Row["ID"]);
+			var id=Converter.Convert<int?>(this.Row["ID"]);
 			// A row that was never saved is only removed locally, with no confirmation or service
 			// call.
-			if (data == null)
+			if (id == null)
 			{
 				this.Data.Rows.Remove(this.Row.Row);
 				return;

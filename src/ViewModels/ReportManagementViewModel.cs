@@ -241,10 +241,10 @@ namespace Report.ViewModels
             ObservableCollection<Node> obs = new ObservableCollection<Node>();
             foreach (DataRow dr in drs)
             {
-                int? i_ID = Converter.Convert<int?>(dr["ID"]);
+                int? id = Converter.Convert<int?>(dr["ID"]);
                 Node node = new Node()
                 {
-                    Id = i_ID,
+                    Id = id,
                     IsExpanded = true,
                     ParentId = parentId,
                     Name = Converter.Convert<string>(dr["NAME"]),
@@ -252,9 +252,9 @@ namespace Report.ViewModels
                 };
                 // Children are built before the TempId check, but that check walks Parent links,
                 // which are set as each node is created, so ancestors are already reachable.
-                node.Children = LoadChildren(i_ID, node);
+                node.Children = LoadChildren(id, node);
                 node.Tag1 = Converter.Convert<string>(dr["REPORT_SQL"]);
-                if (i_ID == TempId)
+                if (id == TempId)
                 {
                     node.IsExpanded = true;
                     node.IsSelected = true;
@@ -358,14 +358,14 @@ namespace Report.ViewModels
 
                 // START WITH picks reports whose name matches, and CONNECT BY PRIOR parent_id = id
                 // walks upward to the root, so every match keeps its chain of ancestors.
-                string m_sql = "select t.id, t.parent_id, t.name, t.report_sql from t_report t start with  t.name like ? connect by prior parent_id = id";
+                string sql = "select t.id, t.parent_id, t.name, t.report_sql from t_report t start with  t.name like ? connect by prior parent_id = id";
                 // Wildcards on both sides give a contains match. The text is passed as a bound
                 // parameter, not spliced into the SQL.
-                object[] m_args = new object[] { "%" + str + "%" };
-                ReportDataTable = DataRequest.Query(m_sql, m_args, true);
+                object[] args = new object[] { "%" + str + "%" };
+                ReportDataTable = DataRequest.Query(sql, args, true);
                 ReportVariableDataTable = DataRequest.Query(reportvariablesql);
 
-                ReportDataTable = DataRequest.Query(m_sql, m_args, true);
+                ReportDataTable = DataRequest.Query(sql, args, true);
                 DataView dataView = ReportDataTable.DefaultView;
                 // The distinct copy drops repeats. Two matches under one parent each pull in that
                 // parent, so the parent would otherwise appear twice in the tree.

@@ -76,30 +76,30 @@ namespace Report.ViewModels
             foreach (var dataRow in dataRows)
             {
                 var id = Converter.Convert<int?>(dataRow["ID"]);
-                var itme = new Node();
-                itme.Id = id;
-                itme.IsExpanded = true;
-                itme.ParentId = parentId;
-                itme.Name = Converter.Convert<string>(dataRow["NAME"]);
-                itme.Parent = parent;
-                itme.Children = LoadChildren(id, itme);
+                var node = new Node();
+                node.Id = id;
+                node.IsExpanded = true;
+                node.ParentId = parentId;
+                node.Name = Converter.Convert<string>(dataRow["NAME"]);
+                node.Parent = parent;
+                node.Children = LoadChildren(id, node);
 
-                itme.Tag1 = Converter.Convert<string>(dataRow["REPORT_SQL"]);
+                node.Tag1 = Converter.Convert<string>(dataRow["REPORT_SQL"]);
 
                 if (id == TempId)
                 {
-                    itme.IsExpanded = true;
-                    itme.IsSelected = true;
+                    node.IsExpanded = true;
+                    node.IsSelected = true;
 
-                    var _c = itme.Parent;
+                    var ancestor = node.Parent;
 
-                    while (_c != null)
+                    while (ancestor != null)
                     {
-                        _c.IsExpanded = true;
-                        _c = _c.Parent;
+                        ancestor.IsExpanded = true;
+                        ancestor = ancestor.Parent;
                     }
                 }
-                collection.Add(itme);
+                collection.Add(node);
             }
             return collection;
         }
@@ -126,7 +126,7 @@ namespace Report.ViewModels
 
         public void Query()
         {
-            string SQL = @"
+            string reportVariableSql = @"
                  select t.id,
                        t.report_id,
                        t.display_index,
@@ -145,7 +145,7 @@ namespace Report.ViewModels
                   left join t_report_dictionary t1 on t.input_dictionary = t1.name
                  order by t.report_id, t.display_index";
 
-            string REPORT_SQL = string.Format(@" 
+            string reportSql = string.Format(@" 
                                             select distinct *
                                               from t_report r
                                              start with r.id in (select report_id
@@ -157,8 +157,8 @@ namespace Report.ViewModels
                                                                                      where u.account = '{0}'))
                                             connect by r.id = prior r.parent_id order by r.parent_id", Application.Current.Properties["Account"].ToString().Replace("'", "''"));
 
-            ReportDataTable = DataRequest.Query(REPORT_SQL);
-            ReportVariableDataTable = DataRequest.Query(SQL);
+            ReportDataTable = DataRequest.Query(reportSql);
+            ReportVariableDataTable = DataRequest.Query(reportVariableSql);
 
             Data = LoadChildren();
         }
@@ -168,7 +168,7 @@ namespace Report.ViewModels
         {
             if (!string.IsNullOrEmpty(str))
             {
-                string SQL = @"
+                string reportVariableSql = @"
                  select t.id,
                        t.report_id,
                        t.display_index,
@@ -187,7 +187,7 @@ namespace Report.ViewModels
                   left join t_report_dictionary t1 on t.input_dictionary = t1.name
                  order by t.report_id, t.display_index";
 
-                string REPORT_SQL = string.Format(@" 
+                string reportSql = string.Format(@" 
                                             select distinct *
                                               from t_report r
                                              start with r.id in (select report_id
@@ -199,8 +199,8 @@ namespace Report.ViewModels
                                                                                      where u.account = '{0}')) and  r.name like '%{1}%'
                                             connect by r.id = prior r.parent_id order by r.parent_id", Application.Current.Properties["Account"].ToString().Replace("'", "''"), str.Replace("'", "''"));
 
-                ReportDataTable = DataRequest.Query(REPORT_SQL);
-                ReportVariableDataTable = DataRequest.Query(SQL);
+                ReportDataTable = DataRequest.Query(reportSql);
+                ReportVariableDataTable = DataRequest.Query(reportVariableSql);
 
                 Data = LoadChildren();
             }
@@ -235,7 +235,7 @@ namespace Report.ViewModels
                     {
                         string temp = "";
 
-                        String aa = "";
+                        String codes = "";
 
                         if (!String.IsNullOrEmpty(item.ExpressCode))
                         {
@@ -246,17 +246,17 @@ namespace Report.ViewModels
                                 temp += string.Format(",'{0}'", code.Replace("'", "''"));
                             }
 
-                            aa = temp.Substring(1);
+                            codes = temp.Substring(1);
                         }
 
-                        data = aa;
-                        count = aa.Length;
+                        data = codes;
+                        count = codes.Length;
                     }
                     else if (item.InputType.Equals("Enum"))
                     {
-                        string callback = item.EnumValue ?? "";
-                        data = string.Format("'{0}'", callback.Replace("'", "''"));
-                        count = callback.Length;
+                        string val = item.EnumValue ?? "";
+                        data = string.Format("'{0}'", val.Replace("'", "''"));
+                        count = val.Length;
                     }
                     else if (item.InputType.Equals("In"))
                     {
@@ -444,20 +444,20 @@ namespace Report.ViewModels
                 var isEditable = Converter.Convert<bool?>(dataRow["IS_EDITABLE"]) ?? true;
                 var isRequire = Converter.Convert<bool?>(dataRow["IS_REQUIRE"]) ?? false;
 
-                ReportVariable var = new ReportVariable();
-                var.Name = name;
-                var.Variable = variable;
-                var.InputType = inputType;
-                var.DefaultValue = defaultValue;
-                var.IsDisplay = isDisplay;
-                var.IsEditable = isEditable;
-                var.IsRequire = isRequire;
+                ReportVariable reportVariable = new ReportVariable();
+                reportVariable.Name = name;
+                reportVariable.Variable = variable;
+                reportVariable.InputType = inputType;
+                reportVariable.DefaultValue = defaultValue;
+                reportVariable.IsDisplay = isDisplay;
+                reportVariable.IsEditable = isEditable;
+                reportVariable.IsRequire = isRequire;
 
                 if (inputType.Equals("Dictionary"))
                 {
                     Dictionary<string, string> dictionaries = new Dictionary<string, string>();
                     var dict = DataRequest.Query(inputDictionarySQL);
-                    if (!var.IsRequire)
+                    if (!reportVariable.IsRequire)
                     {
                         dictionaries.Add("", Language.Get("Lang.None"));
                     }
@@ -465,15 +465,15 @@ namespace Report.ViewModels
                     {
                         dictionaries.Add(Converter.Convert<string>(dic["VALUE"]), Converter.Convert<string>(dic["NAME"]));
                     }
-                    var.InputDictionary = dictionaries;
-                    var.InputDataTable = dict;
+                    reportVariable.InputDictionary = dictionaries;
+                    reportVariable.InputDataTable = dict;
                     if (!string.IsNullOrEmpty(defaultValue))
                     {
                         foreach (var kv in dictionaries)
                         {
                             if (kv.Key != null && kv.Key.Equals(defaultValue) || (kv.Value != null && kv.Value.Equals(defaultValue)))
                             {
-                                var.DictionaryValue = kv.Key;
+                                reportVariable.DictionaryValue = kv.Key;
                                 break;
                             }
                         }
@@ -490,15 +490,15 @@ namespace Report.ViewModels
                     var dro = dict.NewRow();
                     dro["NAME"] = Language.Get("Lang.None");
                     dict.Rows.InsertAt(dro, 0);
-                    var.InputDataTable = dict;
+                    reportVariable.InputDataTable = dict;
                     if (!string.IsNullOrEmpty(defaultValue))
                     {
                         foreach (var kv in dictionaries)
                         {
                             if (kv.Key != null && kv.Key.Equals(defaultValue) || (kv.Value != null && kv.Value.Equals(defaultValue)))
                             {
-                                var.DictionaryValue = kv.Value;
-                                var.ExpressCode = kv.Key;
+                                reportVariable.DictionaryValue = kv.Value;
+                                reportVariable.ExpressCode = kv.Key;
                                 break;
                             }
                         }
@@ -507,51 +507,51 @@ namespace Report.ViewModels
                 else if (inputType.Equals("Enum"))
                 {
                     List<string> enums = new List<string>();
-                    if (!var.IsRequire)
+                    if (!reportVariable.IsRequire)
                     {
                         enums.Add("");
                     }
-                    string[] enustArr = inputEnum.Split(',');
-                    foreach (string e in enustArr)
+                    string[] enumArr = inputEnum.Split(',');
+                    foreach (string e in enumArr)
                     {
                         enums.Add(e);
                     }
-                    var.InputEnum = enums.ToArray();
+                    reportVariable.InputEnum = enums.ToArray();
 
-                    foreach (var kv in enustArr)
+                    foreach (var kv in enumArr)
                     {
                         if (kv != null && kv.Equals(defaultValue))
                         {
-                            var.EnumValue = kv;
+                            reportVariable.EnumValue = kv;
                             break;
                         }
                     }
                 }
                 else if (inputType.Equals("Date"))
                 {
-                    var.DateTimeValue = DateUtils.GetTime(defaultValue, "yyyy-MM-dd");
+                    reportVariable.DateTimeValue = DateUtils.GetTime(defaultValue, "yyyy-MM-dd");
                 }
                 else if (inputType.Equals("Number"))
                 {
                     decimal decimalValue = 0;
                     if (decimal.TryParse(defaultValue, out decimalValue))
                     {
-                        var.NumberValue = decimalValue;
+                        reportVariable.NumberValue = decimalValue;
                     }
                 }
                 else if (inputType.Equals("In"))
                 {
-                    var.InValue = defaultValue;
+                    reportVariable.InValue = defaultValue;
                 }
                 else if (inputType.Equals("Text"))
                 {
-                    var.TextValue = defaultValue;
+                    reportVariable.TextValue = defaultValue;
                 }
                 else
                 {
                     throw new Exception("invalid input variable type");
                 }
-                Variables.Add(var);
+                Variables.Add(reportVariable);
             }
 
             Variables.Add(new ReportVariable() { InputType = "Button" });

@@ -156,21 +156,21 @@ namespace Report.ViewModels.WIN
             var array = this.DataTable.Select("IsSelected = true");
             if (array.Length > 0)
             {
-                List<string> l = new List<string>();
-                List<string> l2 = new List<string>();
+                List<string> codes = new List<string>();
+                List<string> names = new List<string>();
                 foreach (var item in array)
                 {
                     // The "none" placeholder row can be checked but is never returned, so checking
                     // only that row gives empty results.
                     if (item["NAME"].ToString() != Language.Get("Lang.None"))
                     {
-                        l.Add(item["VALUE"].ToString());
-                        l2.Add(item["NAME"].ToString());
+                        codes.Add(item["VALUE"].ToString());
+                        names.Add(item["NAME"].ToString());
                     }
                 }
 
-                this.ResultCode = string.Join(",", l.ToArray());
-                this.ResultName = string.Join(",", l2.ToArray());
+                this.ResultCode = string.Join(",", codes.ToArray());
+                this.ResultName = string.Join(",", names.ToArray());
 
                 if (window != null)
                 {
