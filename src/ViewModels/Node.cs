@@ -4,7 +4,7 @@ using System.Collections.ObjectModel;
 namespace Report.ViewModels
 {
     /// <summary>
-    /// A report in the tree; Tag1 carries its SQL.
+    /// A report in the tree, with its SQL.
     /// </summary>
     public class Node : Selectable
     {
@@ -20,7 +20,7 @@ namespace Report.ViewModels
 
         public ObservableCollection<Node> Children { get; set; }
 
-        public object Tag1 { get; set; }
+        public object Sql { get; set; }
 
         public bool IsExpanded
         {

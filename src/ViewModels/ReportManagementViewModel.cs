@@ -253,7 +253,7 @@ namespace Report.ViewModels
                 // Children are built before the TempId check, but that check walks Parent links,
                 // which are set as each node is created, so ancestors are already reachable.
                 node.Children = LoadChildren(id, node);
-                node.Tag1 = Converter.Convert<string>(dr["REPORT_SQL"]);
+                node.Sql = Converter.Convert<string>(dr["REPORT_SQL"]);
                 if (id == TempId)
                 {
                     node.IsExpanded = true;
@@ -435,7 +435,7 @@ namespace Report.ViewModels
                     ParentName = "";
                 }
 
-                SQL = SelectedItem.Tag1 as string;
+                SQL = SelectedItem.Sql as string;
 
                 Variables.Rows.Clear();
                 // A node that has not been saved yet has a null Id and no stored variables, so its
@@ -587,7 +587,7 @@ namespace Report.ViewModels
         {
             if (SelectedItem == null)
             {
-                Data.Add(new Node() { Id = null, ParentId = 0, Name = Language.Get("Lang.NewItem"), Children = new ObservableCollection<Node>(), Parent = null, Tag1 = "" });
+                Data.Add(new Node() { Id = null, ParentId = 0, Name = Language.Get("Lang.NewItem"), Children = new ObservableCollection<Node>(), Parent = null, Sql = "" });
             }
             else
             {
@@ -599,7 +599,7 @@ namespace Report.ViewModels
                 SelectedItem.IsExpanded = true;
                 if (SelectedItem.Children != null)
                 {
-                    SelectedItem.Children.Add(new Node() { Id = null, ParentId = SelectedItem.Id, Name = Language.Get("Lang.NewItem"), Children = new ObservableCollection<Node>(), Parent = SelectedItem, Tag1 = "" });
+                    SelectedItem.Children.Add(new Node() { Id = null, ParentId = SelectedItem.Id, Name = Language.Get("Lang.NewItem"), Children = new ObservableCollection<Node>(), Parent = SelectedItem, Sql = "" });
                 }
             }
         }

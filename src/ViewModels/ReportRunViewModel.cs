@@ -84,7 +84,7 @@ namespace Report.ViewModels
                 node.Parent = parent;
                 node.Children = LoadChildren(id, node);
 
-                node.Tag1 = Converter.Convert<string>(dataRow["REPORT_SQL"]);
+                node.Sql = Converter.Convert<string>(dataRow["REPORT_SQL"]);
 
                 if (id == TempId)
                 {
@@ -219,7 +219,7 @@ namespace Report.ViewModels
 
             if (SelectedItem != null)
             {
-                string sql = SelectedItem.Tag1 as string;
+                string sql = SelectedItem.Sql as string;
 
                 foreach (var item in Variables)
                 {
