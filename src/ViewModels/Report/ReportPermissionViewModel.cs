@@ -141,7 +141,7 @@ namespace Report.ViewModels.Report
             this.SaveCommand = new DelegateCommand<Window>(this.Save);
 
             // 关闭命令
-            this.CloseCommand = new DelegateCommand<Window>(this.CloseWindown);
+            this.CloseCommand = new DelegateCommand<Window>(this.CloseWindow);
 
             this.SelectRoleCommand = new DelegateCommand(this.SelectRole);
 
@@ -233,7 +233,7 @@ namespace Report.ViewModels.Report
 
                 // The timeout value 300000 is passed through unchanged to Post. On success only
                 // DialogResult is set, which closes the modal window.
-                Result<int?> addResult = DataAccess.DataRequest.Post<int?>("/organization/add", addJson, 300000);
+                Result<int?> addResult = DataRequest.Post<int?>("/organization/add", addJson, 300000);
 
                 if (addResult.Status == "success")
                 {
@@ -280,7 +280,7 @@ namespace Report.ViewModels.Report
                 }
 
                 string updateJson = JsonConvert.SerializeObject(updateParam);
-                Result<int?> updateResult = DataAccess.DataRequest.Post<int?>("/organization/update", updateJson, 300000);
+                Result<int?> updateResult = DataRequest.Post<int?>("/organization/update", updateJson, 300000);
 
                 if (updateResult.Status == "success")
                 {
@@ -297,7 +297,7 @@ namespace Report.ViewModels.Report
 		/// 关闭
 		/// </summary>
 		/// <param name="win"></param>
-		public void CloseWindown(Window win)
+		public void CloseWindow(Window win)
         {
             win.Close();
         }
